@@ -226,11 +226,12 @@ public static class Scenes
 		var m = root.AddComponent<maincharactercontrol>();
 		m.MainCharacterControl = body;
 		m.MainCharacter = controller;
-		m.HeadLook = Part("HeadLook", body, 0, 0.3f, 0);
-		m.arrowShootPoint = Part("ShootPoint", body, 0, 0.3f, 1.2f);
-		m.CamStartPoint = Part("CamStartPoint", body, 0, 0, -4);
-		m.CamZoomPoint = Part("CamZoomPoint", body, 0.5f, 0.3f, -1.5f);
-		m.ThisCamera = Make("Camera", body, 0, 0, -4);
+		// The first-person camera sits on the head, so that it looks, and the bow aims, where the head turns.
+		m.HeadLook = Part("HeadLook", body);
+		m.arrowShootPoint = Part("ShootPoint", body, 0, 0, 1.2f);
+		m.CamStartPoint = Part("CamStartPoint", m.HeadLook, 0, 0, -4);
+		m.CamZoomPoint = Part("CamZoomPoint", m.HeadLook, 0.5f, 0.3f, -1.5f);
+		m.ThisCamera = Make("Camera", m.HeadLook, 0, 0, -4);
 		m.ThisCamera.AddComponent<Camera>();
 		var zoom = m.ThisCamera.AddComponent<CameraControls>();
 		zoom.startPoint = m.CamStartPoint;
@@ -271,7 +272,7 @@ public static class Scenes
 		m.arrowMesh = Mesh("ArrowMesh", body);
 		m.knifeMesh = Mesh("KnifeMesh", body);
 		int bodyLayer = blue ? 21 : 19;
-		m.neck = Bone("neck", body, blue ? 22 : 20, 0, 0.75f, 0, 0.4f, 0.4f, 0.4f);
+		m.neck = Bone("neck", body, blue ? 22 : 20, 0, 0.85f, 0, 0.6f, 0.6f, 0.6f);
 		m.body = Bone("body", body, bodyLayer, 0, -0.2f, 0, 0.8f, 1.4f, 0.6f);
 		// The limbs sit inside the body box, behind its front.
 		m.LUArm = Bone("LUArm", body, bodyLayer, -0.3f, 0.3f, 0.1f);

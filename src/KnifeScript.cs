@@ -71,7 +71,7 @@ public class KnifeScript : MonoBehaviour
         {
             // Parented first so the Hit message goes to the struck object.
             transform.parent = hit.transform;
-            transform.parent.SendMessage("Hit", SendMessageOptions.DontRequireReceiver);
+            transform.parent.SendMessage("Hit", theSender, SendMessageOptions.DontRequireReceiver);
             rigidbody.useGravity = false;
             Destroy(rigidbody);
             Destroy(transform.collider);

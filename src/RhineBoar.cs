@@ -276,8 +276,8 @@ public class RhineBoar : MonoBehaviour {
 		// Respawn happens 25 seconds after death, and only the owner removes the networked boar.
 		yield return new WaitForSeconds(25); // Wait 25 seconds
 		// The spawn point must be named exactly "RhineBoarSpawnPoint"; Find throws if missing. The
-		// "Spawn" message is optional to receive.
-		GameObject.Find("RhineBoarSpawnPoint").SendMessage("Spawn", SendMessageOptions.DontRequireReceiver); // Spawn a new boar
+		// "RandomSpawn" message is optional to receive.
+		GameObject.Find("RhineBoarSpawnPoint").SendMessage("RandomSpawn", SendMessageOptions.DontRequireReceiver); // Spawn a new boar
 		if (networkView.isMine)
 			Network.Destroy(gameObject); // Destroy our boar
 	}

@@ -194,7 +194,7 @@ public class CameraControls : MonoBehaviour{
 			atStart = false;																						
 		}
 		
-		else if(atStart == false && target.GetComponent<maincharactercontrol>().ShootMode == "Standing"){ 
+		else if(atStart == false && target.GetComponent<maincharactercontrol>().ShootMode == "idle"){ 
 			StartCoroutine(Zoom(false));											
 			atStart = true;																						
 		}

@@ -258,6 +258,14 @@ public virtual void Start()
 	if(transform.gameObject.tag == "RedWarrior")
 	theColour = Color.red;
 
+	// The flags that take the leading team's colour //
+	theFlag1 = GameObject.Find("Flag1");
+	theFlag2 = GameObject.Find("Flag2");
+	theFlag3 = GameObject.Find("Flag3");
+	theFlag4 = GameObject.Find("Flag4");
+	theFlag5 = GameObject.Find("Flag5");
+	theFlag6 = GameObject.Find("Flag6");
+
 	// Move the Icon/logo, so its not visible ingame //
 		Vector3 guiPosition = GameObject.Find("ConnectionGUI").transform.position;
 		// The connection logo is moved to y = 5, out of the in-game view.

@@ -163,8 +163,8 @@ namespace UnityEngine
 					if (own.Any(c => colliders.Any(o => !o.isTrigger && !c.isTrigger && o.transform.root != c.transform.root && !touching.ContainsKey(Key(c, o)) && c.Overlaps(o)))) break;
 				}
 			}
-			foreach (var wheel in colliders.OfType<WheelCollider>()) wheel.Step();
-			colliders = Colliders().Where(c => c is not WheelCollider).ToList();
+			foreach (var wheel in Host.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<WheelCollider>().ToList()) wheel.Step();
+			colliders = Colliders().ToList();
 
 			var now = new Dictionary<(Collider, Collider), bool>();
 			foreach (var a in colliders.Where(c => c.HasBody))
