@@ -30,3 +30,23 @@ public static class Play
 	public static bool Printed(this Game game, string line) => game.Lines.Contains(line);
 	public static bool PrintedStart(this Game game, string start) => game.Lines.Any(l => l.StartsWith(start));
 }
+
+/// <summary>The score server, started in-process on a free loopback port for a test.</summary>
+public sealed class LocalScoreServer : System.IDisposable
+{
+	readonly ScoreServer server;
+	public readonly string Url;
+
+	public LocalScoreServer()
+	{
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Url = "http://127.0.0.1:" + port + "/";
+		server = new ScoreServer(Url);
+		server.Start();
+	}
+
+	public void Dispose() => server.Stop();
+}
