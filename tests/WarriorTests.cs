@@ -132,8 +132,10 @@ public class WarriorTests
 	[Fact]
 	public void AFallLongerThanTheJumpResistanceKillsOnLandingButNotOnTheCastle()
 	{
-		var game = Play.Blue().Run("place " + Bob + " 60 60 0", "seconds 2");
+		var game = Play.Blue().Run("place " + Bob + " 0 20 0", "seconds 2");
 		var bob = Play.Warrior(Bob);
+		Assert.False(bob.isDead);
+		game.Run("place " + Bob + " 60 60 0", "seconds 2");
 		Assert.False(bob.isDead);
 		game.Run("place " + Bob + " 0 200 -60", "seconds 3");
 		Assert.True(bob.isDead);
