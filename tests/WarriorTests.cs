@@ -132,13 +132,12 @@ public class WarriorTests
 	[Fact]
 	public void AFallLongerThanTheJumpResistanceKillsOnLandingButNotOnTheCastle()
 	{
-		var game = Play.Blue().Run("place " + Bob + " 0 20 0", "seconds 2");
-		var bob = Play.Warrior(Bob);
-		Assert.False(bob.isDead);
-		game.Run("place " + Bob + " 60 60 0", "seconds 2");
-		Assert.False(bob.isDead);
-		game.Run("place " + Bob + " 0 200 -60", "seconds 3");
-		Assert.True(bob.isDead);
+		Play.Blue().Run("place " + Bob + " 0 20 0", "seconds 2");
+		Assert.False(Play.Warrior(Bob).isDead);
+		Play.Blue().Run("place " + Bob + " 60 150 0", "seconds 3");
+		Assert.False(Play.Warrior(Bob).isDead);
+		var game = Play.Blue().Run("place " + Bob + " 0 150 -60", "seconds 3");
+		Assert.True(Play.Warrior(Bob).isDead);
 		Assert.True(game.Printed("sound: " + Bob + " breakBone"));
 	}
 
