@@ -68,7 +68,7 @@ public class WarriorTests
 		Assert.True(red.Floored);
 		Assert.Equal(120, Play.Warrior(Bob).score);
 		Assert.True(game.Printed("text: " + Bob + "/ScoreText: Score: 120"));
-		Assert.Equal(red.body, Arrow().transform.parent);
+		Assert.Same(red.body, Arrow().transform.parent);
 		Assert.Null(Arrow().rigidbody);
 		game.Run("seconds 21");
 		Assert.Null(Arrow());

@@ -18,7 +18,7 @@ public class WorldTests
 
 		var bob = Play.Warrior(Bob);
 		game.Run("place RhineBoar 0 0.75 40", "place " + Bob + " 0 1 31", "frames 1");
-		Assert.Equal(bob.transform, Boar().lookPoint);
+		Assert.Same(bob.transform, Boar().lookPoint);
 		Assert.True(game.Printed("anim: RhineBoar run"));
 		game.Run("seconds 1");
 		Assert.True(bob.isDead);
@@ -86,7 +86,7 @@ public class WorldTests
 		Assert.False(GameObject.Find("Gate").collider.enabled);
 		var castle = GameObject.Find("Castle").transform;
 		GameObject.Find("Banner").SendMessage("ChangeParent", castle, SendMessageOptions.DontRequireReceiver);
-		Assert.Equal(castle, GameObject.Find("Banner").transform.parent);
+		Assert.Same(castle, GameObject.Find("Banner").transform.parent);
 		GameObject.Find("Main Camera").SendMessage("BeginOpening", SendMessageOptions.DontRequireReceiver);
 		Assert.True(game.Printed("sound: Main Camera OpeningTheme"));
 	}
