@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		/// <summary>Where the console's lines go ("log: ...", "level: ...", "spawn: ..." and the rest).</summary>
 		public static Action<string> Output = Console.WriteLine;
-		public static int Frame => frame;
 
 		/// <summary>Forgets every scene, object and timer, as a fresh start of the player does.</summary>
 		public static void Reset()
@@ -52,7 +51,6 @@ namespace UnityEngine
 		}
 
 		internal static string SceneName(int index) => index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null;
-		internal static int SceneIndex(string name) => sceneOrder.IndexOf(name);
 
 		internal static void RequestLevel(string name)
 		{

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		internal N.Vector3 Num => new N.Vector3(x, y, z);
 		internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
@@ -71,7 +70,6 @@ namespace UnityEngine
 			var m = new N.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1);
 			return From(N.Quaternion.Normalize(N.Quaternion.CreateFromRotationMatrix(m)));
 		}
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 	}
 
 	public struct Color
@@ -130,8 +128,7 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(1);
 		internal static void Reset() => rng = new System.Random(1);
-		/// <summary>Integers: max is exclusive. Floats: max is inclusive.</summary>
+		/// <summary>Integers: max is exclusive.</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 }

@@ -22,25 +22,20 @@ namespace UnityEngine
 		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) => a.index != b.index;
 		public override bool Equals(object o) => o is NetworkPlayer p && p.index == index;
 		public override int GetHashCode() => index;
-		public override string ToString() => index.ToString();
 	}
 
-	public struct NetworkMessageInfo
-	{
-		public NetworkPlayer sender;
-	}
+	public struct NetworkMessageInfo { }
 
 	public class NetworkView : Behaviour
 	{
 		internal NetworkPlayer owner;
-		public NetworkPlayer ownerPlayer => owner;
 		public bool isMine => owner == Network.player;
 
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
 			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || (mode == RPCMode.Server && !Network.isServer)) return;
 			bool found = false;
-			Host.Send(gameObject, name, args, SendMessageOptions.DontRequireReceiver, m => { bool rpc = m.IsDefined(typeof(RPC), true); found |= rpc; return rpc; }, new NetworkMessageInfo { sender = Network.player });
+			Host.Send(gameObject, name, args, SendMessageOptions.DontRequireReceiver, m => { bool rpc = m.IsDefined(typeof(RPC), true); found |= rpc; return rpc; }, new NetworkMessageInfo());
 			if (!found) Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + gameObject.name + "'");
 		}
 	}
@@ -62,7 +57,7 @@ namespace UnityEngine
 		{
 			Object clone = Host.Clone(prefab, position, rotation, owner);
 			GameObject go = clone as GameObject ?? ((Component)clone).gameObject;
-			go.SendMessage("OnNetworkInstantiate", new NetworkMessageInfo { sender = owner }, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnNetworkInstantiate", new NetworkMessageInfo(), SendMessageOptions.DontRequireReceiver);
 			return clone;
 		}
 

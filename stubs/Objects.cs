@@ -70,7 +70,6 @@ namespace UnityEngine
 
 		public GameObject gameObject => this;
 		public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-		public void SetActive(bool value) => activeSelf = value;
 
 		internal void Attach(Component c)
 		{
@@ -198,7 +197,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
 		public Quaternion localRotation { get => localRot; set => localRot = value; }
 		public Transform root => parentTransform is null ? this : parentTransform.root;
-		public int childCount => children.Count;
 
 		public Transform parent
 		{

@@ -117,7 +117,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform => collider ? collider.transform : null;
@@ -205,7 +205,6 @@ namespace UnityEngine
 			{
 				Vector3 min = c.Min, max = c.Max;
 				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-				int axis = -1;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
 				{
@@ -215,16 +214,13 @@ namespace UnityEngine
 					if (Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
 					float t1 = (lo - o) / v, t2 = (hi - o) / v;
 					if (t1 > t2) (t1, t2) = (t2, t1);
-					if (t1 > enter) { enter = t1; axis = i; }
+					enter = Math.Max(enter, t1);
 					exit = Math.Min(exit, t2);
 					miss = enter > exit;
 				}
 				if (miss || enter < 0 || enter > best) continue;
 				best = enter;
-				Vector3 normal = Vector3.zero;
-				float sign = -Math.Sign(axis == 0 ? d.x : axis == 1 ? d.y : d.z);
-				if (axis == 0) normal.x = sign; else if (axis == 1) normal.y = sign; else normal.z = sign;
-				hitInfo = new RaycastHit { point = origin + d * enter, distance = enter, collider = c, normal = normal };
+				hitInfo = new RaycastHit { point = origin + d * enter, distance = enter, collider = c };
 			}
 			return hitInfo.collider is not null;
 		}

@@ -72,12 +72,20 @@ public class LobbyTests
 	[Fact]
 	public void ScoresReachTheServerAndComeBackForEveryPlayer()
 	{
-		using var server = new LocalScoreServer();
+		var server = new LocalScoreServer();
 		var game = Play.Blue(server.Url).Run("join Red OTHER", "frames 2");
 		var bob = Play.Warrior("-bob(Blue Team)");
 		bob.StartCoroutine(bob.AddScore(50, 140));
 		game.Run("frames 2");
 		Assert.Equal("bob\n\nOTHER", MasterServerGUI.usernameList[0]);
+		Assert.Equal("120\n\n0", MasterServerGUI.scoreList[0]);
+		Assert.Contains(GUI.Controls, c => c.text == "bob\n\nOTHER");
+
+		// A failed request is logged and leaves the lists as they were.
+		server.Dispose();
+		bob.StartCoroutine(bob.AddScore(50, 140));
+		game.Run("frames 2");
+		Assert.True(game.PrintedStart("log: Score server: "));
 		Assert.Equal("120\n\n0", MasterServerGUI.scoreList[0]);
 	}
 }
