@@ -337,6 +337,7 @@ namespace UnityEngine
 					_ => null
 				};
 				if (state is null) continue;
+				state = state.Replace("\n", "\\n");
 				string before = shown.TryGetValue(c, out var s) ? s : c switch
 				{
 					GUIText or TextMesh => "text: " + Path(c) + ": ",
