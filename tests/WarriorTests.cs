@@ -58,6 +58,13 @@ public class WarriorTests
 		game.Run("release Fire1", "frames 1");
 		Assert.Equal(140, Arrow().GetComponent<ArrowScript>().TheArrowPower);
 		Assert.True(game.Printed("sound: " + Bob + " shoot"));
+		// The camera zooms in for the shot and back out once the warrior stands idle again.
+		var bob = Play.Warrior(Bob);
+		game.Run("frames 15");
+		Assert.Equal(bob.CamZoomPoint.position.ToString(), bob.ThisCamera.transform.position.ToString());
+		game.Run("seconds 2");
+		Assert.Equal("idle", bob.ShootMode);
+		Assert.Equal(bob.CamStartPoint.position.ToString(), bob.ThisCamera.transform.position.ToString());
 	}
 
 	[Fact]
