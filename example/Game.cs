@@ -36,8 +36,9 @@ public class Game
 			case "axis": Input.SetAxis(AllBut(1), Number(words[^1])); break;
 			case "mouse": Input.SetMouse(Number(words[1]), Number(words[2])); break;
 			case "click":
-				bool counted = words.Length > 2 && int.TryParse(words[^1], out int n);
-				GUI.QueueClick(counted ? AllBut(1) : rest, counted ? int.Parse(words[^1]) : 1);
+				int n = 0;
+				bool counted = words.Length > 2 && int.TryParse(words[^1], out n);
+				GUI.QueueClick(counted ? AllBut(1) : rest, counted ? n : 1);
 				break;
 			case "type": GUI.QueueText(rest); break;
 			case "slide": GUI.QueueSlider(int.Parse(words[1]), Number(words[2])); break;

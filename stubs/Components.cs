@@ -135,7 +135,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate { get; set; } = -1;
-		public static string loadedLevelName { get; internal set; }
 		/// <summary>The load happens at the end of the frame, as in Unity.</summary>
 		public static void LoadLevel(string name) => Host.RequestLevel(name);
 		public static void LoadLevel(int index) => Host.RequestLevel(Host.SceneName(index));

@@ -40,7 +40,6 @@ namespace UnityEngine
 			scene.Clear(); awakeQueue.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); spawned.Clear();
 			scenes.Clear(); sceneOrder.Clear(); shown.Clear(); logsThisFrame.Clear(); logsLastFrame.Clear();
 			time = 0; frame = 0; pendingLevel = null; current = null;
-			Application.loadedLevelName = null;
 			Input.Reset(); GUI.Reset(); Network.Reset(); Physics.Reset(); Random.Reset();
 		}
 
@@ -64,7 +63,6 @@ namespace UnityEngine
 			pendingLevel = null;
 			foreach (var go in scene.ToList())
 				if (!go.transform.root.gameObject.keepOnLoad) Remove(go);
-			Application.loadedLevelName = name;
 			scenes[name]();
 			Output("level: " + name);
 			AwakePending();
