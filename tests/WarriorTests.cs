@@ -26,11 +26,17 @@ public class WarriorTests
 	[Fact]
 	public void TheMouseTurnsBodyAndHeadGrassPullsTheCameraInAndEscapeAndTabPause()
 	{
-		var game = Match().Run("axis Mouse X 1", "axis Mouse Y 1", "frames 5", "axis Mouse X 0", "axis Mouse Y 0");
+		var game = Match();
+		SmoothFollow.distance = 30;
+		game.Run("axis Mouse X 1", "axis Mouse Y 1", "frames 5", "axis Mouse X 0", "axis Mouse Y 0");
 		var bob = Play.Warrior(Bob);
 		Assert.Equal(20, bob.transform.eulerAngles.y, 1);
 		Assert.Equal(355, bob.HeadLook.eulerAngles.x, 1);
-		Assert.True(SmoothFollow.distance > 10);
+		// Near the floor the follow camera pulls in towards 15.
+		Assert.InRange(SmoothFollow.distance, 15.5f, 29);
+		var follow = GameObject.Find("FollowCamera").transform.position;
+		Assert.Equal(31, follow.y, 3);
+		Assert.InRange(follow.z, -29, -15.5f);
 		game.Run("place " + Bob + " -30 1 0", "frames 2");
 		Assert.True(bob.inTallGrass);
 		Assert.Equal(2, bob.HeadLook.localPosition.x);
@@ -88,7 +94,7 @@ public class WarriorTests
 		Assert.True(Play.Warrior(Other).isDead);
 		Assert.True(game.Printed("text: " + Bob + "/BleedingText: HeadShot!"));
 
-		game.Run("seconds 2", "place " + Other + " 50 1 50", "place " + Bob + " 0 1 20", "place RhineBoar 0 0.75 40", "axis Mouse Y -1", "frames 3", "axis Mouse Y 0", "hold Fire1", "frames 100", "release Fire1", "frames 10");
+		game.Run("seconds 2", "place " + Other + " 50 1 50", "place " + Bob + " 0 1 20", "axis Mouse Y -1", "frames 3", "axis Mouse Y 0", "hold Fire1", "frames 100", "place RhineBoar 0 0.75 40", "frames 1", "release Fire1", "frames 10");
 		Assert.Equal(1, Play.Find<RhineBoar>("RhineBoar").arrowHits);
 
 		game.Run("place RhineBoar 90 0.75 90", "place " + Bob + " 15 1 5", "hold Fire1", "frames 100", "release Fire1", "frames 5");
