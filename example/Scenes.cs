@@ -154,16 +154,23 @@ public static class Scenes
 
 	static T Prefab<T>(T part) where T : Object => Host.Prefab(part);
 
+	/// <summary>What arrows and knives share: a body that flies, a small box, and the network parts.</summary>
+	static GameObject Missile(string name, string tag)
+	{
+		var missile = Make(name);
+		missile.tag = tag;
+		missile.AddComponent<Rigidbody>();
+		Box(missile, 0.2f, 0.2f, 0.2f);
+		missile.AddComponent<NetworkView>();
+		missile.AddComponent<NetworkRigidbody>();
+		missile.AddComponent<RigidAssign>();
+		return missile;
+	}
+
 	static GameObject Arrow(string tag)
 	{
-		var arrow = Make(tag);
-		arrow.tag = tag;
-		arrow.AddComponent<Rigidbody>();
-		Box(arrow, 0.2f, 0.2f, 0.2f);
+		var arrow = Missile(tag, tag);
 		arrow.AddComponent<AudioSource>();
-		arrow.AddComponent<NetworkView>();
-		arrow.AddComponent<NetworkRigidbody>();
-		arrow.AddComponent<RigidAssign>();
 		var script = arrow.AddComponent<ArrowScript>();
 		script.thud = new AudioClip("thud");
 		script.whistling = new AudioClip("whistling");
@@ -174,13 +181,7 @@ public static class Scenes
 
 	static GameObject Knife(string name, string tag)
 	{
-		var knife = Make(name);
-		knife.tag = tag;
-		knife.AddComponent<Rigidbody>();
-		Box(knife, 0.2f, 0.2f, 0.2f);
-		knife.AddComponent<NetworkView>();
-		knife.AddComponent<NetworkRigidbody>();
-		knife.AddComponent<RigidAssign>();
+		var knife = Missile(name, tag);
 		knife.AddComponent<KnifeScript>();
 		return knife;
 	}
