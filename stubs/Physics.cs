@@ -22,10 +22,9 @@ namespace UnityEngine
 		internal bool Solid => enabled && !destroyed && this is not WheelCollider && gameObject.activeInHierarchy;
 		internal bool HasBody => (bool)gameObject.GetComponent<Rigidbody>() || (bool)gameObject.GetComponent<CharacterController>();
 
-		internal bool Overlaps(Collider o) => Overlaps(Min, Max, o);
-		internal static bool Overlaps(Vector3 min, Vector3 max, Collider o)
+		internal bool Overlaps(Collider o)
 		{
-			Vector3 oMin = o.Min, oMax = o.Max;
+			Vector3 min = Min, max = Max, oMin = o.Min, oMax = o.Max;
 			return min.x <= oMax.x && max.x >= oMin.x && min.y <= oMax.y && max.y >= oMin.y && min.z <= oMax.z && max.z >= oMin.z;
 		}
 	}
