@@ -49,6 +49,7 @@ public class Game
 				break;
 			case "place": Find(AllBut(3), o => o.transform.position = new Vector3(Number(words[^3]), Number(words[^2]), Number(words[^1]))); break;
 			case "turn": Find(AllBut(1), o => o.transform.rotation = Quaternion.Euler(0, Number(words[^1]), 0)); break;
+			case "send": Send(words.Skip(1).ToArray()); break;
 			case "where": Find(rest, o => Host.Output("where: " + o.name + " " + o.transform.position)); break;
 			case "screen": foreach (var c in GUI.Controls) Host.Output("screen: " + c); break;
 			default: Host.Output("unknown command: " + line); break;
@@ -60,6 +61,27 @@ public class Game
 		var found = GameObject.Find(name);
 		if (found) act(found);
 		else Host.Output("no object named " + name);
+	}
+
+	/// <summary>
+	/// SendMessage, as a designer's trigger would: NAME is the longest run of leading words that names an
+	/// object, then the message, then its value if any (true/false, a number, or an object's name for its transform).
+	/// </summary>
+	void Send(string[] words)
+	{
+		for (int n = words.Length - 1; n > 0; n--)
+		{
+			var target = GameObject.Find(string.Join(" ", words.Take(n)));
+			if (!target) continue;
+			string value = string.Join(" ", words.Skip(n + 1));
+			if (value == "") target.SendMessage(words[n], SendMessageOptions.RequireReceiver);
+			else if (bool.TryParse(value, out bool flag)) target.SendMessage(words[n], flag, SendMessageOptions.RequireReceiver);
+			else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) target.SendMessage(words[n], number, SendMessageOptions.RequireReceiver);
+			else Find(value, o => target.SendMessage(words[n], o.transform, SendMessageOptions.RequireReceiver));
+			Host.EndFrame();
+			return;
+		}
+		Host.Output("no object named " + string.Join(" ", words.SkipLast(1)));
 	}
 
 	/// <summary>

@@ -227,6 +227,8 @@ public static class Scenes
 		var m = root.AddComponent<maincharactercontrol>();
 		m.MainCharacterControl = body;
 		m.MainCharacter = controller;
+		// Against gravity's 100, a jump of 20 rises 2 and lands in 0.4 s, well inside the jump resistance.
+		m.jumpSpeed = 20;
 		// The first-person camera sits on the head, so that it looks, and the bow aims, where the head turns.
 		m.HeadLook = Part("HeadLook", body);
 		m.arrowShootPoint = Part("ShootPoint", body, 0, 0, 1.2f);

@@ -32,6 +32,7 @@ public class InstantDeath  : MonoBehaviour{
 				GetComponent<maincharactercontrol>().MeshActivation = false;
 				GetComponent<maincharactercontrol>().EnableHealing = false;
 				GetComponent<maincharactercontrol>().RagdollStopped = false;
+				GetComponent<maincharactercontrol>().isDead = true;
 						yield return new WaitForSeconds (2);
 						// After the 2 s wait, endTime drops by one frame's deltaTime. Respawn
 						// happens only once it falls below zero.

@@ -75,7 +75,7 @@ public class MasterServerGUI : MonoBehaviour {
 			}
 		}
 
-		if (ServerControls && GUILayout.Button("Disconnect")) {
+		if ((ServerControls || gameOver) && GUILayout.Button("Disconnect")) {
 			Network.Disconnect();
 			// The lobby scene brings its own ConnectionGUI.
 			Destroy(gameObject);

@@ -703,8 +703,7 @@ if (MainCharacter.isGrounded)
 
 	if (Input.GetButton ("Jump") && doJump == true)
 	{
-		// The jump sets a small upward speed, and gravity of 100 per second cancels it almost at
-		// once.
+		// The jump sets an upward speed, and gravity of 100 per second brings the warrior back down.
 		moveDirection.y = jumpSpeed;
 		doIdle = false;
 		doCrouch = false;

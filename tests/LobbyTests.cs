@@ -54,13 +54,13 @@ public class LobbyTests
 		using var server = new LocalScoreServer();
 		var game = Play.Blue(server.Url).Run("join Red OTHER", "seconds 360");
 		Assert.True(game.PrintedStart("text: TimeLeft: Only 60 Seconds Remaining!"));
-		// Paused, so that Disconnect stays offered after the end.
-		game.Run("hold escape", "frames 1", "release escape", "seconds 61");
+		game.Run("seconds 61");
 		Assert.Single(game.Lines, "sound: Main Camera EndingTheme");
 		Assert.True(game.Printed("text: TimeLeft: Game Over. No Team Took Control Of The Fortress"));
 		Assert.True(MasterServerGUI.gameOver);
 		Assert.Contains(GUI.Controls, c => c.text == "bob: 0");
 		Assert.Contains(GUI.Controls, c => c.text == "OTHER: 0");
+		Assert.False(MasterServerGUI.ServerControls);
 
 		game.Run("click Disconnect", "frames 2", "click Host Game", "frames 3");
 		Assert.Equal(2, game.Lines.Count(l => l == "level: MasterServer"));
@@ -80,12 +80,15 @@ public class LobbyTests
 		Assert.Equal("bob\n\nOTHER", MasterServerGUI.usernameList[0]);
 		Assert.Equal("120\n\n0", MasterServerGUI.scoreList[0]);
 		Assert.Contains(GUI.Controls, c => c.text == "bob\n\nOTHER");
+		// A later player's spawn posts this player's name with score 0; the server keeps the best.
+		game.Run("join Red LATE", "frames 2");
+		Assert.Equal("120\n\n0\n\n0", MasterServerGUI.scoreList[0]);
 
 		// A failed request is logged and leaves the lists as they were.
 		server.Dispose();
 		bob.StartCoroutine(bob.AddScore(50, 140));
 		game.Run("frames 2");
 		Assert.True(game.PrintedStart("log: Score server: "));
-		Assert.Equal("120\n\n0", MasterServerGUI.scoreList[0]);
+		Assert.Equal("120\n\n0\n\n0", MasterServerGUI.scoreList[0]);
 	}
 }

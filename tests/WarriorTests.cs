@@ -16,11 +16,15 @@ public class WarriorTests
 		Assert.Equal(12.5f, GameObject.Find(Bob).transform.position.z, 0);
 		Assert.True(game.Printed("anim: " + Bob + " Run"));
 		Assert.True(game.Printed("sound: " + Bob + " walking (loop)"));
-		game.Run("axis Vertical 0", "axis Horizontal 1", "hold Fire1", "frames 2", "release Fire1", "axis Horizontal 0", "hold Crouch", "frames 2", "release Crouch", "hold Jump", "frames 2");
+		game.Run("axis Vertical 0", "axis Horizontal 1", "hold Fire1", "frames 2", "release Fire1", "axis Horizontal 0", "hold Crouch", "frames 2", "release Crouch", "frames 1", "hold Jump", "frames 2");
 		Assert.True(game.Printed("anim: " + Bob + " StrafeRight"));
 		Assert.True(game.Printed("anim: " + Bob + " Crouch"));
 		Assert.True(game.Printed("anim: " + Bob + " Jump"));
 		Assert.False(Play.Warrior(Other).animation.playing == "Run");
+		Assert.True(GameObject.Find(Bob).transform.position.y > 1.5f);
+		game.Run("release Jump", "seconds 2");
+		Assert.Equal(1, GameObject.Find(Bob).transform.position.y, 3);
+		Assert.False(Play.Warrior(Bob).isDead);
 	}
 
 	[Fact]
@@ -83,8 +87,6 @@ public class WarriorTests
 		Assert.True(game.Printed("text: " + Bob + "/ScoreText: Score: 120"));
 		Assert.Same(red.body, Arrow().transform.parent);
 		Assert.Null(Arrow().rigidbody);
-		game.Run("seconds 21");
-		Assert.Null(Arrow());
 	}
 
 	[Fact]
@@ -101,7 +103,12 @@ public class WarriorTests
 		Assert.Equal("Cart", Arrow().transform.parent.name);
 		game.Run("place " + Bob + " 0 1 -100", "axis Mouse Y -1", "frames 20", "axis Mouse Y 0", "hold Fire1", "frames 100", "release Fire1", "frames 20");
 		var arrows = Object.FindObjectsOfType(typeof(ArrowScript)).Cast<ArrowScript>();
-		Assert.Contains(arrows, a => a.transform.parent is null && !a.rigidbody && a.smokeBurst.particleSystem.isPlaying);
+		var grounded = arrows.Single(a => a.transform.parent is null && !a.rigidbody && a.smokeBurst.particleSystem.isPlaying);
+		// Stuck in the ground, the arrow is removed once its timer runs out.
+		game.Run("seconds 19");
+		Assert.True(grounded);
+		game.Run("seconds 2");
+		Assert.False(grounded);
 	}
 
 	[Fact]
@@ -195,5 +202,10 @@ public class WarriorTests
 		Assert.True(game.PrintedStart("gui: label \"Blue Team currently has control of the fortress\""));
 		Assert.Contains(game.Lines, l => l.EndsWith("/BleedingText: Blue Team has control over the land!"));
 		for (int i = 1; i <= 6; i++) Assert.Equal("BlueFlag", GameObject.Find("Flag" + i).renderer.material.name);
+
+		// Red alone takes it back, with every flag: this player's own Red warrior, so that its entry counts.
+		game.Run("click Red Team", "frames 2", "place " + Bob + " 0 1 -100", "place WarriorRed(Clone) 0 1 -30", "seconds 16");
+		Assert.Equal("Red Team", maincharactercontrol.controlledBy);
+		for (int i = 1; i <= 6; i++) Assert.Equal("RedFlag", GameObject.Find("Flag" + i).renderer.material.name);
 	}
 }

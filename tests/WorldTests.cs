@@ -43,12 +43,15 @@ public class WorldTests
 	{
 		var game = Play.Blue().Run("axis Mouse X 1", "frames 3", "axis Mouse X 0");
 		var bob = Play.Warrior(Bob);
-		bob.SendMessage("AnInstantDeath", 5f, SendMessageOptions.DontRequireReceiver);
-		game.Run("seconds 3");
+		game.Run("place " + Bob + " 3 1 3", "send " + Bob + " AnInstantDeath 5", "seconds 3");
 		var ragdoll = GameObject.Find("WarriorRagdoll(Clone)").transform;
 		Assert.Equal(bob.body.position, ragdoll.Find("body").position);
 		Assert.Equal(bob.transform.eulerAngles.y, ragdoll.Find("neck").eulerAngles.y, 3);
 		Assert.True(game.Printed("text: " + Bob + "/BleedingText: Respawning In: 10"));
+		game.Run("seconds 10");
+		Assert.True(game.Printed("text: " + Bob + "/BleedingText: Respawning In: 0"));
+		Assert.False(bob.isDead);
+		Assert.Contains(bob.transform.position, new[] { bob.SpawnPoint, bob.SpawnPoint2, bob.SpawnPoint3 }.Select(p => p.transform.position));
 	}
 
 	[Fact]
@@ -81,13 +84,9 @@ public class WorldTests
 	[Fact]
 	public void MessagesReachTheSmallParts()
 	{
-		var game = Play.Blue();
-		GameObject.Find("Gate").SendMessage("EnableCollider", false, SendMessageOptions.DontRequireReceiver);
+		var game = Play.Blue().Run("send Gate EnableCollider false", "send Banner ChangeParent Castle", "send Main Camera BeginOpening");
 		Assert.False(GameObject.Find("Gate").collider.enabled);
-		var castle = GameObject.Find("Castle").transform;
-		GameObject.Find("Banner").SendMessage("ChangeParent", castle, SendMessageOptions.DontRequireReceiver);
-		Assert.Same(castle, GameObject.Find("Banner").transform.parent);
-		GameObject.Find("Main Camera").SendMessage("BeginOpening", SendMessageOptions.DontRequireReceiver);
+		Assert.Same(GameObject.Find("Castle").transform, GameObject.Find("Banner").transform.parent);
 		Assert.True(game.Printed("sound: Main Camera OpeningTheme"));
 	}
 

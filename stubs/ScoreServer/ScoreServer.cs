@@ -1,5 +1,6 @@
-// Replacement for the game's score web server, which can't be had: it keeps each player's last posted
-// values per level in memory and answers every post with that level's players, one "name<TAB>score" a line.
+// Replacement for the game's score web server, which can't be had: a leaderboard that keeps, per level in
+// memory, each player's best score and the other values as last posted, and answers every post with that
+// level's players, one "name<TAB>score" a line.
 // Start: dotnet run --project stubs/ScoreServer -- http://127.0.0.1:PORT/
 using System;
 using System.Collections.Generic;
@@ -12,7 +13,7 @@ using System.Threading.Tasks;
 public class ScoreServer
 {
 	readonly HttpListener listener = new HttpListener();
-	// level -> player name -> that player's last posted fields
+	// level -> player name -> that player's last posted fields, with the best score
 	readonly Dictionary<string, Dictionary<string, Dictionary<string, string>>> levels = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
 
 	public ScoreServer(string url)
@@ -36,6 +37,8 @@ public class ScoreServer
 
 	public void Stop() => listener.Close();
 
+	static int Score(Dictionary<string, string> values) => int.TryParse(values.GetValueOrDefault("score"), out int score) ? score : 0;
+
 	async Task Serve()
 	{
 		while (listener.IsListening)
@@ -52,7 +55,11 @@ public class ScoreServer
 			{
 				string level = fields.GetValueOrDefault("level", "");
 				if (!levels.TryGetValue(level, out var players)) levels[level] = players = new Dictionary<string, Dictionary<string, string>>();
-				if (fields.TryGetValue("username", out var name) && name != "") players[name] = fields;
+				if (fields.TryGetValue("username", out var name) && name != "")
+				{
+					if (players.TryGetValue(name, out var last) && Score(last) > Score(fields)) fields["score"] = last["score"];
+					players[name] = fields;
+				}
 				reply = string.Concat(players.Select(p => p.Key + "\t" + p.Value.GetValueOrDefault("score", "0") + "\n"));
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(reply);
