@@ -59,7 +59,7 @@ public class KnifeScript : MonoBehaviour
             Destroy(transform.collider);
             score = 100;
             getParent = hit.transform.root;
-            TheArrowPower = 20;
+            TheArrowPower = 1000;
             ((NetworkView)getParent.GetComponent(typeof(NetworkView))).RPC("LoseBlood", RPCMode.All, TheArrowPower);
 
             if (theSender != null)

@@ -57,8 +57,8 @@ public class OrbitCamera : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void LateUpdate()
     {
-        this.yaw += (UnityEngine.Input.GetAxis("Horizontal") * this.yawSpeed);
-        this.pitch -= (UnityEngine.Input.GetAxis("Vertical") * this.pitchSpeed);
+        this.yaw += ((UnityEngine.Input.GetAxis("Horizontal") * this.yawSpeed) * UnityEngine.Time.deltaTime);
+        this.pitch -= ((UnityEngine.Input.GetAxis("Vertical") * this.pitchSpeed) * UnityEngine.Time.deltaTime);
         
         this.pitch = ClampAngle(this.pitch, this.pitchMinLimit, this.pitchMaxLimit);
         

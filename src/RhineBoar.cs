@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Boar AI driven by flags: attacking, stopLooking and the static dead gate movement, patrol and
+/// Boar AI driven by flags: attacking, stopLooking and its own dead flag gate movement, patrol and
 /// animation. Three arrow hits kill it.
 /// </summary>
 [System.Serializable]
@@ -10,11 +10,7 @@ using System.Collections;
 public class RhineBoar : MonoBehaviour {
 	
 	public string animationState;
-	/// <summary>
-	/// Static, so every boar instance shares one dead flag; a new boar's Start or
-	/// OnNetworkInstantiate clears it for all.
-	/// </summary>
-	public static bool dead;
+	public bool dead;
 	public bool attacking; //True when attacking the player
 	public Transform wayPoint1; //Way point to look at
 	public Transform wayPoint2; //Way point to look at
@@ -121,9 +117,9 @@ public class RhineBoar : MonoBehaviour {
 
 	public void Patrol () {
 		if (attacking == false && dead == false) { // We are not fighting and we havent died
-			// A pick equal to lastPick matches no branch, so nothing is chosen and the boar keeps
-			// its current target and speed until a trigger or coroutine calls Patrol again.
-			randomPick = Random.Range(1, 5); //Create random value
+			// The roll is repeated until it differs from lastPick, so one branch always runs.
+			do randomPick = Random.Range(1, 5); //Create random value
+			while (randomPick == lastPick);
 			
 			if(randomPick == 1 && lastPick!=1) { //Check if we are not repeating the same patrol path
 				lookPoint = wayPoint1; 
@@ -209,6 +205,7 @@ public class RhineBoar : MonoBehaviour {
 	public void Hit (Transform theSender) {
 		arrowHits++; // Increase the times we have been hit
 		attacking = true; // We are attacking the player
+		stopLooking = false;
 
 		animationState = "Running";
 		networkView.RPC("callAnimation", RPCMode.AllBuffered, animationState);

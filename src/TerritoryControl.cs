@@ -55,16 +55,15 @@ public class TerritoryControl : MonoBehaviour {
 	//Remove them from the counter
 	//Return a message saying they have exited
 	public void OnTriggerExit (Collider exit) {
-		// Exit decrements by the other collider's tag, unlike entry, which checks this object's
-		// own tag, so enter and exit counts can pair differently.
-		if (exit.gameObject.tag == "BlueWarrior")  {
+		// Exit checks the same tags as entry, so each counted entry is taken back on exit.
+		if (gameObject.tag == "BlueWarrior" && exit.gameObject.tag == "Territory")  {
 			blueCount--;
 			insideArea = false;
 			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Outside Territory!!!!";
 			
 		}
 		
-		if (exit.gameObject.tag == "RedWarrior")  {
+		if (gameObject.tag == "RedWarrior" && exit.gameObject.tag == "Territory")  {
 			redCount--;
 			insideArea = false;
 			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Outside Territory!!!!";
@@ -110,7 +109,7 @@ public class TerritoryControl : MonoBehaviour {
 		// Each team branch needs its own parent tag, no existing control, a majority, and presence
 		// inside.
 		bool states = true;  // Easier to read
-		// Tie counts fail this, and the else-if then shows the message.
+		// Tie counts fail this, and the else-if then shows the message to this team alone.
 		if (transform.parent.tag == "BlueWarrior" && controlledBy != "Blue Team" && blueCount > redCount && insideArea == states) {
 			Vector3 scale = transform.localScale;
 			scale.x = 0;
@@ -126,7 +125,7 @@ public class TerritoryControl : MonoBehaviour {
 			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Gaining Control!!!!";
 			
 		}	
-		else if (blueCount <= redCount) {
+		else if (transform.parent.tag == "BlueWarrior" && blueCount <= redCount) {
 			StartCoroutine(InfoMessage("Reds"));
 		}
 		
@@ -142,7 +141,7 @@ public class TerritoryControl : MonoBehaviour {
 			iTween.ColorTo(gameObject, theColour, 10f);
 			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Gaining Control!!!!";
 		}
-		else if (redCount <= blueCount) {
+		else if (transform.parent.tag == "RedWarrior" && redCount <= blueCount) {
 			StartCoroutine(InfoMessage("Blues"));
 		}
 	}

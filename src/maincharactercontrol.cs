@@ -554,6 +554,7 @@ public virtual void Stabbing()
 		Rigidbody shootKnife = null;
 		// Only the owner spawns the knife, because Network.Instantiate replicates it.
 		if (networkView.isMine == true)	
+		{
 		shootKnife = (Rigidbody)Network.Instantiate(theKnife, arrowShootPoint.position, arrowShootPoint.rotation, 0);
 		shootKnife.name = gameObject.tag;
 		(shootKnife.GetComponent(typeof(KnifeScript)) as KnifeScript).Sender(transform);
@@ -561,6 +562,7 @@ public virtual void Stabbing()
 		var fwd = arrowShootPoint.forward;
 		shootKnife.AddForce (fwd * 50 * shotForce);
 		shootKnife.gameObject.SendMessage("ArrowPower", 1000 , SendMessageOptions.DontRequireReceiver);
+		}
 	}
 	
 	
@@ -1155,6 +1157,7 @@ public virtual  IEnumerator Shoot ( float ArrowPower  )
 		Rigidbody shootArrow = null;
 		// Only the owner spawns the arrow, because Network.Instantiate replicates it to all peers.
 		if (networkView.isMine == true)
+		{
 		shootArrow = (Rigidbody)Network.Instantiate(theArrow, arrowShootPoint.position, arrowShootPoint.rotation, 0);
 		shootArrow.name = gameObject.tag;
 		(shootArrow.GetComponent(typeof(ArrowScript)) as ArrowScript).Sender(transform);
@@ -1163,6 +1166,7 @@ public virtual  IEnumerator Shoot ( float ArrowPower  )
 		// Force is direction × power × shotForce. For example, 140 × 50 gives 7000.
 		shootArrow.AddForce (fwd * ArrowPower * shotForce);
 		(shootArrow.GetComponent(typeof(NetworkView)) as NetworkView).networkView.RPC("ArrowPower",RPCMode.AllBuffered, ArrowPower);
+		}
 		
 		ShootMode = "Shooting";
 		networkView.RPC("callAnimate",RPCMode.AllBuffered, ShootMode);
@@ -1281,8 +1285,8 @@ public virtual  void Dying()
 			if (soundPlayed == false)
 			{
 			audio.clip = heartBeat;
-			// This is integer division. 300 / 200 gives pitch 1, and any width below 200 gives 0.
-			audio.pitch = BleedBarWidth / 200;
+			// 300 / 200 gives pitch 1.5, and the pitch falls with the bar.
+			audio.pitch = BleedBarWidth / 200f;
 			audio.loop = true;
 			audio.Play();
 			soundPlayed = true;
@@ -1309,7 +1313,7 @@ public virtual  void Dying()
 				doStab = false;
 				doIdle = true;
 				animationState = "idle";
-				networkView.RPC("callAnimate",RPCMode.AllBuffered, ShootMode);
+				networkView.RPC("callAnimate",RPCMode.AllBuffered, animationState);
 				doJump = true;
 				doRun = true;
 				
@@ -1362,17 +1366,15 @@ public virtual  void BleedOut()
 	{
 		if(BleedBarWidth >= 0 && Floored == true && !StopBleed)
 		{
-		// This runs from InvokeRepeating every 0.1 s, but it scales by the last frame's deltaTime,
-		// not by 0.1. The int cast truncates: a delta of 0.016 gives 300 − 1.6 = 298.4, stored as
-		// 298.
-		BleedBarWidth = (int)(BleedBarWidth - Time.deltaTime * BleedBarSpeed);
+		// This runs from InvokeRepeating every 0.1 s, so it scales by that interval: 300 − 10 = 290.
+		BleedBarWidth = (int)(BleedBarWidth - 0.1f * BleedBarSpeed);
 		BleedBarWidth = Mathf.Clamp(BleedBarWidth, 0, healthUpgrade);
 		}
 		else if (StopBleed)
 		{
-		// Healing gains 150 per second of frame time against 100 lost when bleeding. It is clamped
+		// Healing gains 150 per second against 100 lost when bleeding. It is clamped
 		// so it never goes past healthUpgrade.
-		BleedBarWidth = (int)(BleedBarWidth + Time.deltaTime * HealSpeed);
+		BleedBarWidth = (int)(BleedBarWidth + 0.1f * HealSpeed);
 		BleedBarWidth = Mathf.Clamp(BleedBarWidth, 0, healthUpgrade);
 		}
 	}
@@ -1550,7 +1552,7 @@ public virtual  void OnControllerColliderHit( ControllerColliderHit hit  ){
 	airTime = 0;
 	
 	// Touching the boar while it is alive kills the player and sends the boar back to patrol.
-	if (hit.gameObject.name == "RhineBoar" && !RhineBoar.dead)
+	if (hit.gameObject.name == "RhineBoar" && !hit.gameObject.GetComponent<RhineBoar>().dead)
 	{
 		hit.gameObject.SendMessage ("Strike", SendMessageOptions.DontRequireReceiver);
 		
@@ -1877,7 +1879,7 @@ public virtual  void PerformAction( AnimEnumVal currentState  ){
 		
 	// PLAYER IS RUNNING LEFT //	
 	case AnimEnumVal.RunningLeft:
-		animation["RunRight"].wrapMode = WrapMode.Loop;
+		animation["RunLeft"].wrapMode = WrapMode.Loop;
 		animation.CrossFade("RunLeft", .4f);
 		break;
 		
@@ -1956,7 +1958,7 @@ public virtual  void PerformAction( AnimEnumVal currentState  ){
 		animation.Stop("RunLeft");
 		animation.Stop("RunBackward");
 		animation["StrafeForward"].wrapMode = WrapMode.Loop;
-		animation["StrafeLeft"].layer = 4;
+		animation["StrafeForward"].layer = 4;
 		animation.CrossFade("StrafeForward", .4f);
 		break;
 	case AnimEnumVal.StrafeBackward:

@@ -61,7 +61,7 @@ public class WarriorRuleTests
 	}
 
 	[Fact]
-	public void AShotOfThirtyOrLessFiresNothing()
+	public void AShotOfThirtyOrLessFiresNothingAndOnlyTheOwnerSpawnsTheArrow()
 	{
 		var game = Play.Blue();
 		var bob = Play.Warrior(Bob);
@@ -70,6 +70,12 @@ public class WarriorRuleTests
 		Assert.Empty(Object.FindObjectsOfType(typeof(ArrowScript)));
 		bob.StartCoroutine(bob.Shoot(31));
 		game.Run("frames 1");
+		Assert.Single(Object.FindObjectsOfType(typeof(ArrowScript)));
+
+		game.Run("join Red OTHER", "frames 2");
+		var other = Play.Warrior("-OTHER(Red Team)");
+		other.StartCoroutine(other.Shoot(100));
+		Assert.Equal("Shooting", other.ShootMode);
 		Assert.Single(Object.FindObjectsOfType(typeof(ArrowScript)));
 	}
 

@@ -58,6 +58,10 @@ public class WarriorTests
 		Assert.Contains(GUI.Controls, c => c.text == "Sensitivity X");
 		game.Run("click Continue Game", "frames 1");
 		Assert.False(bob.inOptions);
+
+		// The orbit camera turns by yawSpeed per second.
+		game.Run("axis Horizontal 1", "frames 1", "axis Horizontal 0");
+		Assert.Equal(5, GameObject.Find("OrbitCamera").transform.eulerAngles.y, 1);
 	}
 
 	[Fact]
@@ -117,7 +121,7 @@ public class WarriorTests
 		var game = Match().Run("place " + Other + " 0 1 0.8", "frames 2", "hold Stab", "frames 1", "release Stab", "frames 3");
 		Assert.True(game.Printed("sound: " + Bob + " knifing"));
 		Assert.True(Play.Warrior(Other).isDead);
-		Assert.Equal(110, Play.Warrior(Bob).score);
+		Assert.Equal(600, Play.Warrior(Bob).score);
 	}
 
 	/// <summary>This player's own second warrior, from the info board's window, so that its Heal key is heard.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +16,8 @@ public class WorldRuleTests
 			boar.lastPick = 1;
 			boar.lookPoint = null;
 			boar.Patrol();
-			Assert.NotSame(boar.wayPoint1, boar.lookPoint);
-			Assert.Equal(boar.randomPick == 1 || boar.randomPick == 4, boar.lookPoint == null);
+			Assert.NotEqual(1, boar.lastPick);
+			Assert.Equal(boar.randomPick == 4, boar.lookPoint == null);
 		}
 		while (boar.randomPick != 4)
 		{
@@ -45,6 +46,48 @@ public class WorldRuleTests
 			Assert.True(boar.attacking);
 			Assert.Same(gate.transform, boar.lookPoint);
 		}
+	}
+
+	[Fact]
+	public void AHitWhileEatingSendsTheBoarAfterItsAttacker()
+	{
+		var game = Play.Blue().Run("place RhineBoar 0 0.75 40", "send RhineBoar Eating", "frames 1");
+		Boar().Hit(Play.Warrior("-bob(Blue Team)").transform);
+		game.Run("frames 5");
+		Assert.True(Boar().transform.position.z < 39);
+	}
+
+	[Fact]
+	public void OneBoarsDeathLeavesAnotherAliveAndANewBoarLeavesTheDeadOneDead()
+	{
+		var game = Play.Blue();
+		var first = Boar();
+		first.arrowHits = 3;
+		game.Run("frames 1", "send RhineBoarSpawnPoint RandomSpawn", "frames 1");
+		var second = Object.FindObjectsOfType(typeof(RhineBoar)).Cast<RhineBoar>().Single(b => b != first);
+		Assert.True(first.dead);
+		Assert.False(second.dead);
+	}
+
+	[Fact]
+	public void TheOlderCounterTellsOnlyTheTeamWithoutTheMajorityToEliminateMore()
+	{
+		var game = Play.Blue();
+		game.Run("seconds 5");
+		var bob = Play.Warrior("-bob(Blue Team)");
+		var counter = bob.transform.Find("TerritoryCounter").GetComponent<TerritoryControl>();
+		var text = bob.BleedingText.guiText;
+		text.text = "before";
+		TerritoryControl.blueCount = 1;
+		TerritoryControl.redCount = 0;
+		counter.insideArea = true;
+		counter.GainControl();
+		Assert.Equal("before", text.text);
+		TerritoryControl.blueCount = 0;
+		counter.GainControl();
+		Assert.Equal("Eliminate More Reds to Gain Control of the Area", text.text);
+		game.Run("seconds 4");
+		Assert.Equal("before", text.text);
 	}
 
 	[Fact]

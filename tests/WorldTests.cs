@@ -27,15 +27,15 @@ public class WorldTests
 		Boar().SendMessage("Hit", bob.transform, SendMessageOptions.DontRequireReceiver);
 		Boar().SendMessage("Hit", bob.transform, SendMessageOptions.DontRequireReceiver);
 		game.Run("frames 1");
-		Assert.False(RhineBoar.dead);
+		Assert.False(Boar().dead);
 		Boar().SendMessage("Hit", bob.transform, SendMessageOptions.DontRequireReceiver);
 		game.Run("frames 1");
-		Assert.True(RhineBoar.dead);
+		Assert.True(Boar().dead);
 		Assert.False(Boar().transform.FindChild("Root").renderer.enabled);
 		Assert.True(game.PrintedStart("spawn: DeadBoar(Clone)"));
 		game.Run("seconds 25");
 		Assert.True(game.Printed("spawn: RhineBoar at (0.0, 0.8, 40.0)"));
-		Assert.False(RhineBoar.dead);
+		Assert.False(Boar().dead);
 	}
 
 	[Fact]
@@ -108,5 +108,7 @@ public class WorldTests
 		int counted = TerritoryControl.blueCount;
 		game.Run("place " + Bob + " 0 1 -30", "frames 2");
 		Assert.Equal(counted + 1, TerritoryControl.blueCount);
+		game.Run("place " + Bob + " 0 1 0", "frames 2");
+		Assert.Equal(counted, TerritoryControl.blueCount);
 	}
 }
