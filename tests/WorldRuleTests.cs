@@ -4,6 +4,8 @@ using Xunit;
 
 public class WorldRuleTests
 {
+	const string Bob = "-bob(Blue Team)";
+
 	static RhineBoar Boar() => Play.Find<RhineBoar>("RhineBoar");
 
 	[Fact]
@@ -52,7 +54,7 @@ public class WorldRuleTests
 	public void AHitWhileEatingSendsTheBoarAfterItsAttacker()
 	{
 		var game = Play.Blue().Run("place RhineBoar 0 0.75 40", "send RhineBoar Eating", "frames 1");
-		Boar().Hit(Play.Warrior("-bob(Blue Team)").transform);
+		Boar().Hit(Play.Warrior(Bob).transform);
 		game.Run("frames 5");
 		Assert.True(Boar().transform.position.z < 39);
 	}
@@ -74,7 +76,7 @@ public class WorldRuleTests
 	{
 		var game = Play.Blue();
 		game.Run("seconds 5");
-		var bob = Play.Warrior("-bob(Blue Team)");
+		var bob = Play.Warrior(Bob);
 		var counter = bob.transform.Find("TerritoryCounter").GetComponent<TerritoryControl>();
 		var text = bob.BleedingText.guiText;
 		text.text = "before";
@@ -94,7 +96,7 @@ public class WorldRuleTests
 	public void AKnifeThatHitsTheBoarCountsAsAHitByItsThrower()
 	{
 		var game = Play.Blue();
-		var bob = Play.Warrior("-bob(Blue Team)");
+		var bob = Play.Warrior(Bob);
 		var knife = (Rigidbody)Network.Instantiate(bob.theKnife, new Vector3(0, 0.75f, 37), Quaternion.identity, 0);
 		knife.GetComponent<KnifeScript>().Sender(bob.transform);
 		knife.AddForce(Vector3.forward * 2500);
