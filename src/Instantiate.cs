@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 [ExecuteInEditMode]
@@ -31,8 +29,7 @@ public class Instantiate : MonoBehaviour
 		if (MasterServerGUI.gameOver)
 		{
 			Transform[] array = (Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform));
-			int length = Extensions.get_length(array);
-			for (int i = 0; i < length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
 				// Every transform is sent GameOver(false), and objects without that method are
 				// skipped silently.
@@ -45,16 +42,16 @@ public class Instantiate : MonoBehaviour
 	{
 		// Group 0 is the group whose buffered calls are removed on disconnect. A username "p1"
 		// becomes "-p1(Blue Team)".
-		Transform transform = (Transform)UnityEngine.Network.Instantiate(WarriorBlue, BlueSpawnPoint.position, Quaternion.identity, 0);
-		((UnityEngine.Object)transform).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition("-", username), "(Blue Team)");
-		transform.transform.SendMessage("TheUsername", username, SendMessageOptions.DontRequireReceiver);
+		Transform warrior = (Transform)Network.Instantiate(WarriorBlue, BlueSpawnPoint.position, Quaternion.identity, 0);
+		warrior.name = "-" + username + "(Blue Team)";
+		warrior.SendMessage("TheUsername", username, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void SpawnRedPlayer(string username)
 	{
-		Transform transform = (Transform)UnityEngine.Network.Instantiate(WarriorRed, RedSpawnPoint.position, Quaternion.identity, 0);
-		((UnityEngine.Object)transform).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition("-", username), "(Red Team)");
-		transform.transform.SendMessage("TheUsername", username, SendMessageOptions.DontRequireReceiver);
+		Transform warrior = (Transform)Network.Instantiate(WarriorRed, RedSpawnPoint.position, Quaternion.identity, 0);
+		warrior.name = "-" + username + "(Red Team)";
+		warrior.SendMessage("TheUsername", username, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void OnPlayerDisconnected(NetworkPlayer player)
@@ -62,8 +59,8 @@ public class Instantiate : MonoBehaviour
 		Debug.Log("Server Destroying Player");
 		// Buffered RPCs are removed first, so players who join later are not sent this player's
 		// spawn calls.
-		UnityEngine.Network.RemoveRPCs(player, 0);
-		UnityEngine.Network.DestroyPlayerObjects(player);
+		Network.RemoveRPCs(player, 0);
+		Network.DestroyPlayerObjects(player);
 	}
 
 	public virtual void Main()

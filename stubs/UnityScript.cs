@@ -1,5 +1,5 @@
-// Stand-ins for Unity's UnityScript and Boo runtimes, which the scripts converted from UnityScript call:
-// the growable UnityScript Array, the length extension and Boo's string addition.
+// Stand-in for Unity's UnityScript runtime, which the scripts converted from UnityScript call:
+// the growable UnityScript Array.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -29,18 +29,5 @@ namespace UnityScript.Lang
 
 		public int Push(object value) { items.Add(value); return items.Count; }
 		public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator();
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
-	}
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string lhs, string rhs) => lhs + rhs;
 	}
 }
