@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 [Serializable]
@@ -42,13 +41,12 @@ public class KnifeScript : MonoBehaviour
             score = 100;
             getParent = hit.transform.root;
             TheArrowPower = 1000;
-            ((NetworkView)getParent.GetComponent(typeof(NetworkView))).RPC("LoseBlood", RPCMode.All, TheArrowPower);
+            getParent.GetComponent<NetworkView>().RPC("LoseBlood", RPCMode.All, TheArrowPower);
 
             // Without a sender, the damage is still sent but no one is credited.
             if (theSender != null)
-                ((maincharactercontrol)theSender.GetComponent(typeof(maincharactercontrol))).StartCoroutine(
-                    ((maincharactercontrol)theSender.GetComponent(typeof(maincharactercontrol))).AddScore(score,
-                        TheArrowPower));
+                theSender.GetComponent<maincharactercontrol>().StartCoroutine(
+                    theSender.GetComponent<maincharactercontrol>().AddScore(score, TheArrowPower));
         }
 
         if (hit.gameObject.layer == 19 && transform.tag == "BlueArrow")
@@ -60,12 +58,11 @@ public class KnifeScript : MonoBehaviour
             score = 100;
             getParent = hit.transform.root;
             TheArrowPower = 1000;
-            ((NetworkView)getParent.GetComponent(typeof(NetworkView))).RPC("LoseBlood", RPCMode.All, TheArrowPower);
+            getParent.GetComponent<NetworkView>().RPC("LoseBlood", RPCMode.All, TheArrowPower);
 
             if (theSender != null)
-                ((maincharactercontrol)theSender.GetComponent(typeof(maincharactercontrol))).StartCoroutine(
-                    ((maincharactercontrol)theSender.GetComponent(typeof(maincharactercontrol))).AddScore(score,
-                        TheArrowPower));
+                theSender.GetComponent<maincharactercontrol>().StartCoroutine(
+                    theSender.GetComponent<maincharactercontrol>().AddScore(score, TheArrowPower));
         }
         if (hit.gameObject.name == "RhineBoar")
         {

@@ -41,13 +41,13 @@ public class TerritoryControl : MonoBehaviour {
 		if (gameObject.tag == "BlueWarrior" && col.gameObject.tag == "Territory") {
 			blueCount++;
 			insideArea = true;
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Inside Territory!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Inside Territory!!!!";
 		}
 		
 		if (gameObject.tag == "RedWarrior" && col.gameObject.tag == "Territory") {
 			redCount++;
 			insideArea = true;
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Inside Territory!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Inside Territory!!!!";
 		}
 	}
 	
@@ -59,14 +59,14 @@ public class TerritoryControl : MonoBehaviour {
 		if (gameObject.tag == "BlueWarrior" && exit.gameObject.tag == "Territory")  {
 			blueCount--;
 			insideArea = false;
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Outside Territory!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Outside Territory!!!!";
 			
 		}
 		
 		if (gameObject.tag == "RedWarrior" && exit.gameObject.tag == "Territory")  {
 			redCount--;
 			insideArea = false;
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Outside Territory!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Outside Territory!!!!";
 		}
 		Vector3 scale = transform.localScale;
 		scale.x = 0;
@@ -88,7 +88,7 @@ public class TerritoryControl : MonoBehaviour {
 			if (transform.parent.tag == "BlueWarrior")
 				controlledBy = "Blue Team";
 			gameObject.renderer.material.color = Color.white;
-			((NetworkView) ((NetworkView)transform.parent.GetComponent(typeof(NetworkView)))).networkView.RPC("Winning", RPCMode.AllBuffered, controlledBy);
+			transform.parent.networkView.RPC("Winning", RPCMode.AllBuffered, controlledBy);
 			Vector3 scale = transform.localScale;
 			scale.x = 0;
 			transform.localScale = scale;
@@ -122,7 +122,7 @@ public class TerritoryControl : MonoBehaviour {
 			// Grows x from 0 to 1 over 10 seconds, which Update treats as capture.
 			iTween.ScaleAdd(gameObject, iTween.Hash("x", 1,"easeType","easeInQuad"));
 			iTween.ColorTo(gameObject, theColour, 10f);
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Gaining Control!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Gaining Control!!!!";
 			
 		}	
 		else if (transform.parent.tag == "BlueWarrior" && blueCount <= redCount) {
@@ -139,7 +139,7 @@ public class TerritoryControl : MonoBehaviour {
 			iTween.Defaults.time = 10f;
 			iTween.ScaleAdd(gameObject, iTween.Hash("x", 1,"easeType","easeInQuad"));
 			iTween.ColorTo(gameObject, theColour, 10f);
-			((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).DebugInfo = "Gaining Control!!!!";
+			transform.parent.GetComponent<maincharactercontrol>().DebugInfo = "Gaining Control!!!!";
 		}
 		else if (transform.parent.tag == "RedWarrior" && redCount <= blueCount) {
 			StartCoroutine(InfoMessage("Blues"));
@@ -150,9 +150,9 @@ public class TerritoryControl : MonoBehaviour {
 	public IEnumerator InfoMessage (string team) {
 		// Restored after 3 seconds; a second call within that window saves the temporary text and
 		// restores that instead.
-		string oldText = ((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).BleedingText.guiText.text;
-		((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).BleedingText.guiText.text = "Eliminate More " + team + " to Gain Control of the Area";
+		string oldText = transform.parent.GetComponent<maincharactercontrol>().BleedingText.guiText.text;
+		transform.parent.GetComponent<maincharactercontrol>().BleedingText.guiText.text = "Eliminate More " + team + " to Gain Control of the Area";
 		yield return new WaitForSeconds(3);
-		((maincharactercontrol) transform.parent.GetComponent(typeof(maincharactercontrol))).BleedingText.guiText.text = oldText;
+		transform.parent.GetComponent<maincharactercontrol>().BleedingText.guiText.text = oldText;
 	}
 }

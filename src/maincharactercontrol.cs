@@ -292,7 +292,7 @@ public virtual void Start()
 		
 		// Leaderboard Data Submittal
 		networkView.RPC("SubmitUser", RPCMode.AllBuffered, Username);
-		(GameObject.Find("ConnectionGUI").GetComponent(typeof(MasterServerGUI)) as MasterServerGUI).StartCoroutine((GameObject.Find("ConnectionGUI").GetComponent(typeof(MasterServerGUI)) as MasterServerGUI).UpdateServerValues(MasterServerGUI.USERNAME,MasterServerGUI.SPEED,MasterServerGUI.STAB_POWER, MasterServerGUI.BLEED_OUT, MasterServerGUI.HEALING, MasterServerGUI.BOW_POWER, 0, MasterServerGUI.hostedLevelID));
+		GameObject.Find("ConnectionGUI").GetComponent<MasterServerGUI>().StartCoroutine(GameObject.Find("ConnectionGUI").GetComponent<MasterServerGUI>().UpdateServerValues(MasterServerGUI.USERNAME,MasterServerGUI.SPEED,MasterServerGUI.STAB_POWER, MasterServerGUI.BLEED_OUT, MasterServerGUI.HEALING, MasterServerGUI.BOW_POWER, 0, MasterServerGUI.hostedLevelID));
 		// The buffered empty winner string means later joiners start with no fortress owner shown.
 		networkView.RPC("Winning", RPCMode.AllBuffered, string.Empty);
 		if (transform.gameObject.tag == "BlueWarrior")
@@ -557,7 +557,7 @@ public virtual void Stabbing()
 		{
 		shootKnife = (Rigidbody)Network.Instantiate(theKnife, arrowShootPoint.position, arrowShootPoint.rotation, 0);
 		shootKnife.name = gameObject.tag;
-		(shootKnife.GetComponent(typeof(KnifeScript)) as KnifeScript).Sender(transform);
+		shootKnife.GetComponent<KnifeScript>().Sender(transform);
 
 		var fwd = arrowShootPoint.forward;
 		shootKnife.AddForce (fwd * 50 * shotForce);
@@ -1160,12 +1160,12 @@ public virtual  IEnumerator Shoot ( float ArrowPower  )
 		{
 		shootArrow = (Rigidbody)Network.Instantiate(theArrow, arrowShootPoint.position, arrowShootPoint.rotation, 0);
 		shootArrow.name = gameObject.tag;
-		(shootArrow.GetComponent(typeof(ArrowScript)) as ArrowScript).Sender(transform);
+		shootArrow.GetComponent<ArrowScript>().Sender(transform);
 		var fwd = arrowShootPoint.forward;
 
 		// Force is direction × power × shotForce. For example, 140 × 50 gives 7000.
 		shootArrow.AddForce (fwd * ArrowPower * shotForce);
-		(shootArrow.GetComponent(typeof(NetworkView)) as NetworkView).networkView.RPC("ArrowPower",RPCMode.AllBuffered, ArrowPower);
+		shootArrow.networkView.RPC("ArrowPower",RPCMode.AllBuffered, ArrowPower);
 		}
 		
 		ShootMode = "Shooting";
@@ -1590,7 +1590,7 @@ public virtual  IEnumerator AddScore ( int scored, float power  )
 		scoreGrade += scored + (powerF / 2);
 		UsernameText.text = "Hit! " + scoreGrade;
 		UsernameText.renderer.material.color = Color.yellow;
-		(GameObject.Find("ConnectionGUI").GetComponent(typeof(MasterServerGUI)) as MasterServerGUI).StartCoroutine((GameObject.Find("ConnectionGUI").GetComponent(typeof(MasterServerGUI)) as MasterServerGUI).UpdateServerValues(MasterServerGUI.USERNAME,MasterServerGUI.SPEED,MasterServerGUI.STAB_POWER, MasterServerGUI.BLEED_OUT, MasterServerGUI.HEALING, MasterServerGUI.BOW_POWER, score, MasterServerGUI.hostedLevelID));
+		GameObject.Find("ConnectionGUI").GetComponent<MasterServerGUI>().StartCoroutine(GameObject.Find("ConnectionGUI").GetComponent<MasterServerGUI>().UpdateServerValues(MasterServerGUI.USERNAME,MasterServerGUI.SPEED,MasterServerGUI.STAB_POWER, MasterServerGUI.BLEED_OUT, MasterServerGUI.HEALING, MasterServerGUI.BOW_POWER, score, MasterServerGUI.hostedLevelID));
 		
 		// After 2 s the name label goes back from the yellow hit text to the username in the team
 		// colour.
