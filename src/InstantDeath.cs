@@ -37,8 +37,7 @@ public class InstantDeath  : MonoBehaviour{
 						// After the 2 s wait, endTime drops by one frame's deltaTime. Respawn
 						// happens only once it falls below zero.
 						endTime -= 1*Time.deltaTime;
-						if (endTime >= 0) {
-						} else {
+						if (endTime < 0) {
 						 	endTime = 0;	
 							
 							GetComponent<maincharactercontrol>().MainCharacter.transform.position = GetComponent<maincharactercontrol>().SpawnPoint.transform.position;

@@ -87,7 +87,7 @@ public class KnifeScript : MonoBehaviour
         // Counts frames, not seconds: starting from 100, the knife is removed on the 101st Update,
         // so its lifetime shrinks at higher frame rates.
         timer -= 1;
-        if (timer >= 0 != true)
+        if (timer < 0)
         {
             // Clamped to zero, but DestroyArrow keeps being called every frame until the object is
             // actually gone.

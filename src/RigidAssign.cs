@@ -154,7 +154,7 @@ public class ArrowScript  : MonoBehaviour{
 		public void Update () {
 			// This counts frames, not seconds: 1000 frames is about 16.7 s at 60 fps.
 			timer -= 1;
-			if (timer >= 0) {	} else {
+			if (timer < 0) {
 							timer = 0;		
 							DestroyArrow();
 				} 
