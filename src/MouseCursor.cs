@@ -16,10 +16,10 @@ public class MouseCursor : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		Vector3 vector = Input.mousePosition;
+		Vector3 mousePosition = Input.mousePosition;
 		// GUI y counts from the top and mouse y from the bottom, so at height 600 a mouse y of 100
 		// draws at 500.
-		Rect position = new Rect(vector.x, (float)Screen.height - vector.y, (float)cursorImage.width, (float)cursorImage.height);
+		Rect position = new Rect(mousePosition.x, Screen.height - mousePosition.y, cursorImage.width, cursorImage.height);
 		GUI.Label(position, cursorImage);
 	}
 

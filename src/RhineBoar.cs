@@ -265,7 +265,7 @@ public class RhineBoar : MonoBehaviour {
 		
 		// We spawn only one of our BoarSquash prefab
 		if (spawnedBoar==false && networkView.isMine) {
-			GameObject deadPig = (GameObject)Network.Instantiate(deadBoar, transform.position, transform.rotation, 0);
+			Network.Instantiate(deadBoar, transform.position, transform.rotation, 0);
 			spawnedBoar = true;
 		}
 

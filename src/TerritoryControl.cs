@@ -108,9 +108,8 @@ public class TerritoryControl : MonoBehaviour {
 	public void GainControl () {
 		// Each team branch needs its own parent tag, no existing control, a majority, and presence
 		// inside.
-		bool states = true;  // Easier to read
 		// Tie counts fail this, and the else-if then shows the message to this team alone.
-		if (transform.parent.tag == "BlueWarrior" && controlledBy != "Blue Team" && blueCount > redCount && insideArea == states) {
+		if (transform.parent.tag == "BlueWarrior" && controlledBy != "Blue Team" && blueCount > redCount && insideArea == true) {
 			Vector3 scale = transform.localScale;
 			scale.x = 0;
 			scale.y = 1;
@@ -130,7 +129,7 @@ public class TerritoryControl : MonoBehaviour {
 		}
 		
 		// Same as above but with red.
-		if (transform.parent.tag == "RedWarrior" && controlledBy != "Red Team" && redCount > blueCount && insideArea == states) {
+		if (transform.parent.tag == "RedWarrior" && controlledBy != "Red Team" && redCount > blueCount && insideArea == true) {
 			Vector3 scale = transform.localScale;
 			scale.x = 0;
 			scale.y = 1;

@@ -56,11 +56,10 @@ public class TimeLeft : MonoBehaviour {
 			Screen.showCursor = true;
 			
 			Transform[] AllObjs = (Transform[]) Object.FindObjectsOfType(typeof(Transform)); // Find all objects in the scene
-			int LengthAllObjs = AllObjs.Length; // Get its length
 			
 			int x = 0;
-			while (x < LengthAllObjs) {
-				(AllObjs[x] as Transform).SendMessage("GameOver", true, SendMessageOptions.DontRequireReceiver); // Call the gameover method for all objects
+			while (x < AllObjs.Length) {
+				AllObjs[x].SendMessage("GameOver", true, SendMessageOptions.DontRequireReceiver); // Call the gameover method for all objects
 				x++;
 			}
 			

@@ -393,8 +393,7 @@ public virtual  void OnGUI()
 
 public virtual  void Update()
 {
-	float fd = 30; // 30 //
-	SmoothFollow.height = fd;
+	SmoothFollow.height = 30;
 	
 	// A death RPC is sent only when the mesh state changes. It is buffered so late joiners hide
 	// the right meshes.
@@ -457,14 +456,12 @@ if (Physics.Raycast(HeadLook.position, fwd, out SphereHit))
 	// Near the floor, and when not aiming or in grass, the camera pulls in to distance 15.
 	if (hitFloor.distance <= 3.2f && doShoot == false && powerIncrease == false && inGrass == false)
 	{
-		var r = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 10);
-		SmoothFollow.distance = r;
+		SmoothFollow.distance = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 10);
 	}
 	
 if (inGrass == true && doShoot == false && powerIncrease == false && Input.GetButton("Stab") == false)
 	{
-		var s = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 10);
-		SmoothFollow.distance = s;
+		SmoothFollow.distance = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 10);
 		
 		// Grass lowers the vertical sensitivity and the run speed, and moves the head offset to 2.
 		sensitivityY = .4f;
@@ -476,8 +473,7 @@ if (inGrass == true && doShoot == false && powerIncrease == false && Input.GetBu
 	}
 	else if (inGrass == false && doShoot == false && powerIncrease == false && Mathf.Round(hitFloor.distance) > 3)
 	{
-		var t = Mathf.Lerp(SmoothFollow.distance, 30, Time.deltaTime * 5);
-		SmoothFollow.distance = t;
+		SmoothFollow.distance = Mathf.Lerp(SmoothFollow.distance, 30, Time.deltaTime * 5);
 		
 		sensitivityY = 1;
 		Vector3 headPosition = HeadLook.localPosition;
@@ -1110,8 +1106,7 @@ public virtual  void Shooting() // Manage power and firing systems //
 		sensitivityX = 1;
 		sensitivityY = .4f;
 		
-		var s = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 20);
-		SmoothFollow.distance = s;
+		SmoothFollow.distance = Mathf.Lerp(SmoothFollow.distance, 15, Time.deltaTime * 20);
 
 	}
 	
@@ -1791,9 +1786,8 @@ public virtual void LeadingTeam ( string teamColour  )
 
 public virtual  void GainControl()
 {
-	bool km = true;
 	// If the warriors blue, and more blues are in the area than reds, the blues start taking control //
-	 if(gameObject.transform.tag == "BlueWarrior" && controlledBy != "Blue Team" && blueCount > redCount && insideArea == km)
+	 if(gameObject.transform.tag == "BlueWarrior" && controlledBy != "Blue Team" && blueCount > redCount && insideArea == true)
 	 {
 		// Territory Colliders scale is set to expand over a few seconds //
 		territoryCol.localScale = new Vector3(0, 2, 2);
@@ -1811,7 +1805,7 @@ public virtual  void GainControl()
 	 }
 	 
 	 // If the warriors red, and more reds are in the area than blues, the reds start taking control //
-	if(gameObject.transform.tag == "RedWarrior" && controlledBy != "Red Team" && redCount > blueCount && insideArea == km)
+	if(gameObject.transform.tag == "RedWarrior" && controlledBy != "Red Team" && redCount > blueCount && insideArea == true)
 	{
 		// Territory Colliders scale is set to expand over a few seconds //
 		territoryCol.localScale = new Vector3(0, 2, 2);
