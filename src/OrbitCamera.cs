@@ -1,8 +1,8 @@
-using System;
+using UnityEngine;
 [System.Serializable]
-public class OrbitCamera : UnityEngine.MonoBehaviour
+public class OrbitCamera : MonoBehaviour
 {
-    public UnityEngine.Transform target = default(UnityEngine.Transform);
+    public Transform target;
     
     public float targetHeight = 12f;
     
@@ -24,26 +24,25 @@ public class OrbitCamera : UnityEngine.MonoBehaviour
     
     
     [System.NonSerialized]
-    float yaw = default(float);
+    float yaw;
     
     [System.NonSerialized]
-    float pitch = default(float);
+    float pitch;
     
-    UnityEngine.Transform _transform = default(UnityEngine.Transform);
-    
-    [System.NonSerialized]
-    UnityEngine.Quaternion rotation = default(UnityEngine.Quaternion);
+    Transform _transform;
     
     [System.NonSerialized]
-    UnityEngine.Vector3 position = default(UnityEngine.Vector3);
+    Quaternion rotation;
+    
+    [System.NonSerialized]
+    Vector3 position;
     
     
     public virtual void Start()
     {
-        int framerate = 200;
-        UnityEngine.Application.targetFrameRate = ((int) (framerate));
+        Application.targetFrameRate = 200;
         
-        UnityEngine.Vector3 angles = this.target.eulerAngles;
+        Vector3 angles = this.target.eulerAngles;
         // Yaw starts as the negated target yaw, so the camera does not start at the target's own
         // heading.
         this.yaw = -angles.y;
@@ -57,22 +56,22 @@ public class OrbitCamera : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void LateUpdate()
     {
-        this.yaw += ((UnityEngine.Input.GetAxis("Horizontal") * this.yawSpeed) * UnityEngine.Time.deltaTime);
-        this.pitch -= ((UnityEngine.Input.GetAxis("Vertical") * this.pitchSpeed) * UnityEngine.Time.deltaTime);
+        this.yaw += Input.GetAxis("Horizontal") * this.yawSpeed * Time.deltaTime;
+        this.pitch -= Input.GetAxis("Vertical") * this.pitchSpeed * Time.deltaTime;
         
         this.pitch = ClampAngle(this.pitch, this.pitchMinLimit, this.pitchMaxLimit);
         
         // Zoom scales with the current distance, so each scroll step moves by a fixed fraction: at
         // distance 10, axis 0.1, deltaTime 0.02 and zoomRate 20, the camera moves in by 0.4.
-        this.distance -= ((((UnityEngine.Input.GetAxis("Mouse ScrollWheel") * UnityEngine.Time.deltaTime) * this.zoomRate) * UnityEngine.Mathf.Abs(this.distance)));
+        this.distance -= Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * this.zoomRate * Mathf.Abs(this.distance);
         
-        this.distance = UnityEngine.Mathf.Clamp(this.distance, this.minDistance, this.maxDistance);
+        this.distance = Mathf.Clamp(this.distance, this.minDistance, this.maxDistance);
         
-        this.rotation = UnityEngine.Quaternion.Euler(this.pitch, this.yaw, 0f);
+        this.rotation = Quaternion.Euler(this.pitch, this.yaw, 0f);
         // The camera sits distance units behind the target along its facing, raised by
         // targetHeight; a target 10 units high with targetHeight 12 puts the camera at height 22
         // before the pitch offset.
-        this.position = (((UnityEngine.Component) (this.target)).transform.position - ((this.rotation * UnityEngine.Vector3.forward * this.distance) + new UnityEngine.Vector3(0, -this.targetHeight, 0)));
+        this.position = this.target.position - (this.rotation * Vector3.forward * this.distance + new Vector3(0, -this.targetHeight, 0));
         
         this._transform.rotation = this.rotation;
         this._transform.position = this.position;
@@ -84,16 +83,16 @@ public class OrbitCamera : UnityEngine.MonoBehaviour
     /// </summary>
     public static float ClampAngle(float angle, float min, float max)
     {
-        if ((angle < -360))
+        if (angle < -360)
         {
             angle += 360;
         }
         
-        if ((angle > 360))
+        if (angle > 360)
         {
             angle -= 360;
         }
         
-        return UnityEngine.Mathf.Clamp(angle, min, max);
+        return Mathf.Clamp(angle, min, max);
     }
 }
