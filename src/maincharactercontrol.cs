@@ -1113,7 +1113,7 @@ public virtual  void Shooting() // Manage power and firing systems //
 // What happens when you release the firebutton //
 	else if(Input.GetButtonUp("Fire1") == true)
 	{
-		// Release is also handled at line 752 in Movement. The power is zeroed right after the
+		// Release is also handled in Movement. The power is zeroed right after the
 		// first call, so a second call here sees power 0 and fires nothing.
 		StartCoroutine(Shoot(thePower));
 		cursorImage.guiTexture.enabled = false;
@@ -1175,7 +1175,7 @@ public virtual  IEnumerator Shoot ( float ArrowPower  )
 		if (Input.GetButton("Fire1") == false)
 		{
 			powerIncrease = false;
-			// Shooting lowers the sensitivities at line 1060. They are restored from the menu
+			// Shooting lowers the sensitivities while Fire1 is held. They are restored from the menu
 			// values here.
 			sensitivityX = MasterServerGUI.sensitivityXVal;
 			sensitivityY = MasterServerGUI.sensitivityYVal;
