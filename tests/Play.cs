@@ -21,11 +21,15 @@ public static class Play
 	public static Game Level(string scoreServerUrl = null) =>
 		Menu(scoreServerUrl).Run("frames 1", "click " + StartButton, "frames 2", "type bob", "frames 1", "click Host Game", "frames 2");
 
+	/// <summary>The name of the warrior that Blue spawns for this player.</summary>
+	public const string Bob = "-bob(Blue Team)";
+
 	/// <summary>In the fortress with this player's Blue warrior spawned and started.</summary>
 	public static Game Blue(string scoreServerUrl = null) => Level(scoreServerUrl).Run("click Blue Team", "frames 3");
 
 	public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 	public static maincharactercontrol Warrior(string name) => Find<maincharactercontrol>(name);
+	public static RhineBoar Boar() => Find<RhineBoar>("RhineBoar");
 
 	public static bool Printed(this Game game, string line) => game.Lines.Contains(line);
 	public static bool PrintedStart(this Game game, string start) => game.Lines.Any(l => l.StartsWith(start));

@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WarriorRuleTests
 {
-	const string Bob = "-bob(Blue Team)";
-
 	static int BleedBar() => (int)GUI.Controls.Last(c => c.text == "You're Bleeding Out!").rect.width;
 
 	[Fact]

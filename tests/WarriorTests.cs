@@ -1,10 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WarriorTests
 {
-	const string Bob = "-bob(Blue Team)", Other = "-OTHER(Red Team)";
+	const string Other = "-OTHER(Red Team)";
 
 	static Game Match() => Play.Blue().Run("join Red OTHER", "frames 2");
 	static GameObject Arrow() => Object.FindObjectsOfType(typeof(ArrowScript)).Cast<ArrowScript>().LastOrDefault()?.gameObject;

@@ -1,13 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WorldTests
 {
-	const string Bob = "-bob(Blue Team)";
-
-	static RhineBoar Boar() => Play.Find<RhineBoar>("RhineBoar");
-
 	[Fact]
 	public void TheBoarPatrolsChasesAndKillsAPlayerInViewAndDiesOfThreeHitsToComeBackLater()
 	{
